@@ -62,7 +62,8 @@ namespace TexHold_Core.Tests
             Poker_Card[] arrTurn = Cards("Ah Kd Qs Jc 4h 4d");
             Preflop_Cards pfcTurn = s_main.GetPreflop(arrTurn);
             Assert.Equal(1035, pfcTurn.m_listOpponents.Count);
-            Assert.Equal(1035L * 44, Count(pfcTurn.m_wtl));
+            // Counted apart from this library, by brute force over the same hands.
+            Assert.Equal(new long[] { 27503, 972, 17065 }, new[] { pfcTurn.m_wtl.m_nWin, pfcTurn.m_wtl.m_nTie, pfcTurn.m_wtl.m_nLos });
 
             Poker_Calc_LowL pokerCalc = new Poker_Calc_LowL();
             pokerCalc.InitWeightDictAndArray();
