@@ -33,7 +33,7 @@ namespace Example
                 return Fail("the starting-hand table could not be loaded");
             Preflop_Cards pfc = main.GetPreflop(cardArr);
             if (pfc == null)
-                return Fail(cardArr.Length + " cards: give 2, 5, 6 or 7 cards");
+                return Fail(cardArr.Length + " cards: no result; give 2, 5, 6 or 7 different cards");
 
             Console.WriteLine("Cards:    " + string.Join(" ", Array.ConvertAll(cardArr, c => c.ToString())));
             Console.WriteLine("Exact:    " + Tally(pfc.m_wtl));

@@ -449,6 +449,11 @@ namespace TexHold_Core
             Preflop_Cards MyHand = new Preflop_Cards(cardArr[0], cardArr[1]);
             for (int j = 0; j < m_threadsFlop.Length; j++)
             {
+                // A worker's Calc fails the same way as Calc_ST: the whole result is null.
+                if (m_threadsFlop[j].m_preflopRet == null)
+                {
+                    return null;
+                }
                 MyHand.m_wtl.Add(m_threadsFlop[j].m_preflopRet.m_wtl);
                 foreach (Preflop_Cards HisHand in m_threadsFlop[j].m_preflopRet.m_listOpponents)
                 {

@@ -54,6 +54,9 @@ namespace TexHold_Core.Tests
             Assert.Equal(pfcST.m_wtl.m_nTie, pfcMT.m_wtl.m_nTie);
             Assert.Equal(pfcST.m_wtl.m_nRankDist, pfcMT.m_wtl.m_nRankDist);
             Assert.Equal(pfcST.GetMyPos_Str(), pfcMT.GetMyPos_Str());
+
+            // A card given twice: each thread's pair count is off, so no result, as on one thread.
+            Assert.Null(s_main.GetPreflop(Cards("Ah Ah Kd Qc Js")));
         }
 
         [Fact]
