@@ -150,7 +150,7 @@ namespace TexHold_Core
                 return false;
             }
             // write binary file to disk.
-            FileStream fsOut = new FileStream(strFile, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fsOut = new FileStream(strFile, FileMode.Create, FileAccess.Write);
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -170,10 +170,11 @@ namespace TexHold_Core
         /// </summary>
         public bool ReadFromFile(string strFile)
         {
+            FileStream fsIn = null;
             try
             {
                 // Read Binary File to my object.
-                FileStream fsIn = new FileStream(strFile, FileMode.Open, FileAccess.Read);
+                fsIn = new FileStream(strFile, FileMode.Open, FileAccess.Read);
                 BinaryFormatter formatter = new BinaryFormatter();
 
                 m_dictWeight = (Dictionary<UInt64, UInt64>)formatter.Deserialize(fsIn);
@@ -181,6 +182,10 @@ namespace TexHold_Core
             }
             catch (Exception e)
             {
+                if (fsIn != null)
+                {
+                    fsIn.Close();
+                }
                 MessageBox.Show(e.Message.ToString());
                 return false;
             }
@@ -193,12 +198,13 @@ namespace TexHold_Core
         /// </summary>
         private bool ReadFromAssembly()
         {
+            Stream s = null;
             try
             {
                 //  "dat3.dat"
                 string strName = "TexHold_Core.dat3.dat";
                 Assembly asmb = Assembly.GetExecutingAssembly();
-                Stream s = asmb.GetManifestResourceStream(strName);
+                s = asmb.GetManifestResourceStream(strName);
                 BinaryFormatter formatter = new BinaryFormatter();
 
                 m_dictWeight = (Dictionary<UInt64, UInt64>)formatter.Deserialize(s);
@@ -206,6 +212,10 @@ namespace TexHold_Core
             }
             catch (Exception e)
             {
+                if (s != null)
+                {
+                    s.Close();
+                }
                 MessageBox.Show(e.Message.ToString());
                 return false;
             }

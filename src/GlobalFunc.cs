@@ -72,9 +72,10 @@ namespace TexHold_Core
         }
         public static bool Str2File(string strFileName, string strText)
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = File.Create(strFileName);
+                fs = File.Create(strFileName);
                 // ASCII encoding turns every non-ASCII character, such as umlauts or suit symbols,
                 // into '?'.
                 byte[] buffer = Encoding.ASCII.GetBytes(strText);
@@ -83,6 +84,10 @@ namespace TexHold_Core
             }
             catch (Exception)
             {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
                 return false;
             }
 

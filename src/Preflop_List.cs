@@ -161,9 +161,7 @@ namespace TexHold_Core
         public bool WriteToFile(string strFile)
         {
             if (null == m_listPreflops) return false;
-            // OpenOrCreate does not truncate, so writing a shorter list over a longer file leaves
-            // old bytes at the end.
-            FileStream fs = new FileStream(strFile, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fs = new FileStream(strFile, FileMode.Create, FileAccess.Write);
             try
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
@@ -180,9 +178,10 @@ namespace TexHold_Core
         }
         public bool ReadFromFile(string strFile)
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = new FileStream(strFile, FileMode.Open, FileAccess.Read);
+                fs = new FileStream(strFile, FileMode.Open, FileAccess.Read);
 
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
                     new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
@@ -193,6 +192,10 @@ namespace TexHold_Core
             }
             catch (Exception e)
             {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
                 System.Windows.Forms.MessageBox.Show(e.Message.ToString());
                 return false;
             }
@@ -205,13 +208,14 @@ namespace TexHold_Core
         /// </summary>
         bool ReadFromAssembly() // Preflops in Resource-Stream mit Namen dat2.dat
         {
+            Stream s = null;
             try
             {
                 // Quelle: http://www.codeproject.com/cs/library/resourceinthis.asp
                 string name = "TexHold_Core" + "." + c_strDefFileName;
 
                 System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-                Stream s = a.GetManifestResourceStream(name);
+                s = a.GetManifestResourceStream(name);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
                        new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 
@@ -221,6 +225,10 @@ namespace TexHold_Core
             }
             catch (Exception e)
             {
+                if (s != null)
+                {
+                    s.Close();
+                }
                 System.Windows.Forms.MessageBox.Show(e.Message.ToString());
                 return false;
             }
