@@ -30,8 +30,6 @@ namespace Make_Data
             int nDeals = int.Parse(args[1]);
             string strDat3 = Path.Combine(strDir, "dat3.dat");
 
-            // Both files are opened with OpenOrCreate, which keeps the tail of a longer old file.
-            File.Delete(strDat3);
             Cards7_Calc_File c7c = new Cards7_Calc_File(strDat3);
             if (!c7c.CreateWeightDict())
             {
@@ -57,7 +55,6 @@ namespace Make_Data
                 Console.WriteLine("rank " + nHi + " done");
             }
             string strDat2 = Path.Combine(strDir, Preflop_List.c_strDefFileName);
-            File.Delete(strDat2);
             if (!pfl.WriteToFile(strDat2))
             {
                 return 1;
