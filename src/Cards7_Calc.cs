@@ -53,9 +53,9 @@ namespace TexHold_Core
             int i5 = 0;
             int i6 = 0;
 
-            Poker_Card[] c7 = new Poker_Card[7];
+            Poker_Card[] c7 = new Poker_Card[Cards7.cCardCount];
             int c;
-            for (c = 0; c < 7; c++)
+            for (c = 0; c < Cards7.cCardCount; c++)
             {
                 c7[c] = new Poker_Card();
             }
@@ -72,21 +72,21 @@ namespace TexHold_Core
 
             long nCount = 0;
             long nAdded = 0;
-            long nCombinations = (Int64)Math_Games.CombinationsNoRep(52, 7);
+            long nCombinations = (Int64)Math_Games.CombinationsNoRep(Poker_Card.cCardsInDeck, Cards7.cCardCount);
 
-            for (i0 = 0; i0 < 52; i0++)
+            for (i0 = 0; i0 < Poker_Card.cCardsInDeck; i0++)
             {
-                for (i1 = (i0 + 1); i1 < 52; i1++)
+                for (i1 = (i0 + 1); i1 < Poker_Card.cCardsInDeck; i1++)
                 {
-                    for (i2 = (i1 + 1); i2 < 52; i2++)
+                    for (i2 = (i1 + 1); i2 < Poker_Card.cCardsInDeck; i2++)
                     {
-                        for (i3 = (i2 + 1); i3 < 52; i3++)
+                        for (i3 = (i2 + 1); i3 < Poker_Card.cCardsInDeck; i3++)
                         {
-                            for (i4 = (i3 + 1); i4 < 52; i4++)
+                            for (i4 = (i3 + 1); i4 < Poker_Card.cCardsInDeck; i4++)
                             {
-                                for (i5 = (i4 + 1); i5 < 52; i5++)
+                                for (i5 = (i4 + 1); i5 < Poker_Card.cCardsInDeck; i5++)
                                 {
-                                    for (i6 = (i5 + 1); i6 < 52; i6++)
+                                    for (i6 = (i5 + 1); i6 < Poker_Card.cCardsInDeck; i6++)
                                     {
                                         nCount++;
                                         deck[i0].Copy2(c7[0]);
@@ -248,9 +248,9 @@ namespace TexHold_Core
         public static void Test1()
         {
             Cards7 c7 = new Cards7();
-            Poker_Card[] c1 = new Poker_Card[7];
+            Poker_Card[] c1 = new Poker_Card[Cards7.cCardCount];
             int n;
-            for (n = 0; n < 7; n++)
+            for (n = 0; n < Cards7.cCardCount; n++)
             {
                 c1[n] = new Poker_Card();
             }

@@ -101,7 +101,7 @@ namespace TexHold_Core
                 // The hand is copied because the cache keeps it, while the caller's hand is
                 // overwritten on the next iteration.
                 Poker_Hand hand2 = new Poker_Hand();
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < Poker_Hand.cCardCount; i++)
                 {
                     hand.m_cards[i].Copy2(hand2.m_cards[i]);
                 }
@@ -135,7 +135,7 @@ namespace TexHold_Core
         /// </summary>
         private bool LoopHands(Poker_Card[] cardArr, bool[] bArr, Poker_Card[] deck, Preflop_Cards pfc1, Preflop_Cards pfc2, Poker_Hand hand)
         {
-            int nCardsValid = 52;
+            int nCardsValid = Poker_Card.cCardsInDeck;
             int i = 0;
             int j = 0;
             long nCount = 0;
@@ -212,7 +212,7 @@ namespace TexHold_Core
             }
             m_cardArr = cardArr;
             Poker_Card[] deck = Poker_Card.MakeOneDeck();
-            int nCardsValid = 52;
+            int nCardsValid = Poker_Card.cCardsInDeck;
             bool[] bArr = new bool[nCardsValid];
             Preflop_Cards pfc1 = new Preflop_Cards(cardArr[0], cardArr[1]);
             // A placeholder; each opponent pair replaces it.
@@ -297,7 +297,7 @@ namespace TexHold_Core
             }
 
             // Example: on the flop 47 cards are free, so C(47,2) = 1081 pairs.
-            if (nCountPairs != Math_Games.CombinationsNoRep((52 - cardArr.Length), 2))
+            if (nCountPairs != Math_Games.CombinationsNoRep((Poker_Card.cCardsInDeck - cardArr.Length), 2))
             {
                 return null;
             }
@@ -367,7 +367,7 @@ namespace TexHold_Core
             int i = 0;
             // Splits the pair numbers evenly, e.g. two threads on the flop get 1..540 and
             // 541..1081.
-            long nCombinations = Math_Games.CombinationsNoRep((52 - cardArr.Length), 2);
+            long nCombinations = Math_Games.CombinationsNoRep((Poker_Card.cCardsInDeck - cardArr.Length), 2);
 
             for (i = 0; i < nProcessorCnt; i++)
             {

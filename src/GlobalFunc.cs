@@ -139,12 +139,12 @@ namespace TexHold_Core
             }
             // nur calc-werte
             if (null == m_rankDis)
-                m_rankDis = new int[15];
+                m_rankDis = new int[Poker_Card.cRankCount];
 
             // nur calc-werte für Farben
-            if (null == m_rankDis_s) m_rankDis_s = new int[15];
-            if (null == m_rankDis_no) m_rankDis_no = new int[15];
-            if (null == m_suitDis) m_suitDis = new int[4];
+            if (null == m_rankDis_s) m_rankDis_s = new int[Poker_Card.cRankCount];
+            if (null == m_rankDis_no) m_rankDis_no = new int[Poker_Card.cRankCount];
+            if (null == m_suitDis) m_suitDis = new int[Poker_Card.csCount];
 
             ResetCalcVal();
         }
@@ -152,7 +152,7 @@ namespace TexHold_Core
         {
             // Die Elemente von m_rankDis werden auf 0 gesetzt, da sonst die Addition in CalcWinKey() falsch zählt.
             int i = 0;
-            for (i = 0; i < 15; i++)
+            for (i = 0; i < Poker_Card.cRankCount; i++)
                 m_rankDis[i] = 0;
 
             m_suitDis[0] = 0; m_suitDis[1] = 0; m_suitDis[2] = 0; m_suitDis[3] = 0;
@@ -177,7 +177,7 @@ namespace TexHold_Core
                 m_suitDis[m_cards[i].m_cs]++;
             }
             // Prüfen, ob eine herzhafte Farbe vorhanden ist
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < Poker_Card.csCount; i++)
             {
                 // Seven cards can hold at most one suit with five or more, so the first hit is the
                 // only one.
@@ -192,7 +192,7 @@ namespace TexHold_Core
             {
                 UInt64 actKeyOrd = 1;
                 // CalcWinKey - 1 Ergebnis durch Auswertung eines Kartensatzes nach Rängen
-                for (i = 2; i <= 14; i++)
+                for (i = Poker_Card.cMinRank; i <= Poker_Card.cMaxRank; i++)
                     if (m_rankDis[i] > 0)
                         for (j = 1; j <= m_rankDis[i]; j++)
                         {
@@ -203,7 +203,7 @@ namespace TexHold_Core
             else
             {
                 // Sortier-Arrays für herzhafte Farbe initialisieren
-                for (i = 0; i < 15; i++)
+                for (i = 0; i < Poker_Card.cRankCount; i++)
                 {
                     m_rankDis_s[i] = 0;
                     m_rankDis_no[i] = 0;
@@ -223,7 +223,7 @@ namespace TexHold_Core
                 ZeigerSet = Math_Games.pow(16, 7);  // Setze den 7. hex-Wert als 1 für diese Farbe.
 
                 // CalcWinKey - 2 sortiere nach worth in Kleur
-                for (i = 2; i <= 14; i++)
+                for (i = Poker_Card.cMinRank; i <= Poker_Card.cMaxRank; i++)
                 {
                     if (m_rankDis_no[i] > 0)
                         for (j = 1; j <= m_rankDis_no[i]; j++)   // m_rankDis[i] = Anzahl Karten -> Schleifendurchlauf

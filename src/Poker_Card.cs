@@ -141,7 +141,7 @@ namespace TexHold_Core
         public static int GetDeckIdx(Poker_Card c)
         {
             // Rank-Min(Rank)=1 --> csCount 
-            int iRet = (c.m_rank - cMinRank) * 4 + c.m_cs;
+            int iRet = (c.m_rank - cMinRank) * csCount + c.m_cs;
             return iRet;
         }
         public static bool Test_GetDeckIdx()

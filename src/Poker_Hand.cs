@@ -54,9 +54,9 @@ namespace TexHold_Core
                     m_cards[i] = new Poker_Card();
             }
             if (null == m_rankDis)
-                m_rankDis = new int[15];
+                m_rankDis = new int[Poker_Card.cRankCount];
             if (null == m_suitDis)
-                m_suitDis = new int[4];
+                m_suitDis = new int[Poker_Card.csCount];
 
             ResetCalcVal();
         }
@@ -64,10 +64,10 @@ namespace TexHold_Core
         {
             int i = 0;
 
-            for (i = 0; i < 15; i++)
+            for (i = 0; i < Poker_Card.cRankCount; i++)
                 m_rankDis[i] = 0;
 
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < Poker_Card.csCount; i++)
                 m_suitDis[i] = 0;
 
             m_bOneSuit = false;
@@ -81,14 +81,14 @@ namespace TexHold_Core
         /// </summary>
         public void Card2SuitAndRank()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < cCardCount; i++)
             {
                 m_rankDis[m_cards[i].m_rank]++;
                 m_suitDis[m_cards[i].m_cs]++;
             }
 
             m_bOneSuit = false;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Poker_Card.csCount; i++)
                 if (5 == m_suitDis[i])
                 {
                     m_bOneSuit = true;
@@ -105,7 +105,7 @@ namespace TexHold_Core
             m_nKey = 0;
             {
                 int keyOrd = 1;
-                for (int i = 2; i <= 14; i++)
+                for (int i = Poker_Card.cMinRank; i <= Poker_Card.cMaxRank; i++)
                     if (m_rankDis[i] > 0)
                         for (int j = 1; j <= m_rankDis[i]; j++)
                         {
@@ -129,11 +129,11 @@ namespace TexHold_Core
         /// </summary>
         public void Copy2(Poker_Hand h)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < cCardCount; i++)
                 m_cards[i].Copy2(h.m_cards[i]);
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < Poker_Card.cRankCount; i++)
                 h.m_rankDis[i] = m_rankDis[i];
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Poker_Card.csCount; i++)
                 h.m_suitDis[i] = m_suitDis[i];
             h.m_bOneSuit = m_bOneSuit;
             h.m_nWeight = m_nWeight;
@@ -150,7 +150,7 @@ namespace TexHold_Core
         public override string ToString()
         {
             string s = "";
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < cCardCount; i++)
                 s += m_cards[i].ToString() + "; ";
             return s;
         }

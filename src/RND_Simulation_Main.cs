@@ -67,14 +67,14 @@ namespace TexHold_Core
 		{
 			// Number of cards left to draw from. With two hole cards and a flop (5 known), this is
 			// 47.
-			return 52 - m_cardArr.Length;
+			return Poker_Card.cCardsInDeck - m_cardArr.Length;
 		}
 
 		private int GetCount_NHF() 
 		{
 			// Two cards per opponent plus the missing community cards. For 3 opponents after the
 			// flop: 3*2 + (7-5) = 8 draws.
-			return m_nNrOpp * 2 + (7 - m_cardArr.Length);
+			return m_nNrOpp * 2 + (Cards7.cCardCount - m_cardArr.Length);
 		}
 
 		private int MakeCheckKey(Poker_Card c)
@@ -210,7 +210,7 @@ namespace TexHold_Core
 					pc1 = deckRest[outputArr[m]];
 					preflopOpp[k].CopyFrom(pc0, pc1);
 				}
-				for (k = nr; k < 5; k++)
+				for (k = nr; k < Poker_Hand.cCardCount; k++)
 				{
 					m++;
 					deckRest[outputArr[m]].Copy2(pokerHand_sim.m_cards[k]);
@@ -222,7 +222,7 @@ namespace TexHold_Core
 
 		private int GetCount_HandsFilter() 
 		{
-			return 7 - m_cardArr.Length;
+			return Cards7.cCardCount - m_cardArr.Length;
 		}
 
 		private void Init_bArr_HandsFilter(bool[] bArr) 
@@ -250,7 +250,7 @@ namespace TexHold_Core
 			int k = 0;
 			int m = 0;
 			int count = GetCount_HandsFilter();
-			int maxValue = 52;
+			int maxValue = Poker_Card.cCardsInDeck;
 			bool[] bArr = new bool[maxValue];
 			int[] outputArr = new int[count];
 			int ot = -1;
@@ -315,7 +315,7 @@ namespace TexHold_Core
 					m_rndFunc.Next(maxValue, bArr, outputArr, false);
 
 					m = -1;
-					for (k = nr; k < 5; k++)
+					for (k = nr; k < Poker_Hand.cCardCount; k++)
 					{
 						m++;
 						deckRest[outputArr[m]].Copy2(pokerHand_sim.m_cards[k]);
@@ -363,7 +363,7 @@ namespace TexHold_Core
 			m_cardArr = cardArr;
 			m_nNrOpp = nNrOpp;
 
-			int maxValue = 52;
+			int maxValue = Poker_Card.cCardsInDeck;
 			bool[] bArr = new bool[maxValue];
 			Init_bArr_HandsFilter(bArr);
 			int id1 = -1;

@@ -160,7 +160,7 @@ namespace TexHold_Core
         {
             Random_Func rnd = new Random_Func();
 
-            int count = 52;
+            int count = Poker_Card.cCardsInDeck;
             int cnt = 13;
             int i;
             int j;
@@ -202,7 +202,7 @@ namespace TexHold_Core
         {
             Random_Func rnd = new Random_Func();
 
-            int count = 52;
+            int count = Poker_Card.cCardsInDeck;
             int i = 0;
             int n = 0;
 
