@@ -72,7 +72,7 @@ namespace TexHold_Core
 
             long nCount = 0;
             long nAdded = 0;
-            long nCombinations = (Int64)Math_Games.CombinationsNoRep(Poker_Card.cCardsInDeck, Cards7.cCardCount);
+            long nCombinations = Math_Games.CombinationsNoRep(Poker_Card.cCardsInDeck, Cards7.cCardCount);
 
             for (i0 = 0; i0 < Poker_Card.cCardsInDeck; i0++)
             {
@@ -186,7 +186,7 @@ namespace TexHold_Core
                 {
                     fsIn.Close();
                 }
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
                 return false;
             }
             return true;
@@ -216,7 +216,7 @@ namespace TexHold_Core
                 {
                     s.Close();
                 }
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
                 return false;
             }
             return true;

@@ -79,7 +79,7 @@ namespace TexHold_Core
             {
                 // The cached entry holds pfc1's weight for this board, so only the opponent's
                 // weight is computed.
-                WTL_and_Hand wh = (WTL_and_Hand)m_dictCmp[nHandKey];
+                WTL_and_Hand wh = m_dictCmp[nHandKey];
                 UInt64 nWeight = wh.m_nWeight;
                 UInt64 nWeight2 = m_preflopCalc.GetBestWeight(pfc2, wh.m_hand, false);
                 pfc1.m_wtl.Add2RankDist(nWeight);
@@ -363,13 +363,12 @@ namespace TexHold_Core
 
         protected static bool StartMyThreads(Poker_Card[] cardArr)
         {
-            int nProcessorCnt = m_nNrThreads;
             int i = 0;
             // Splits the pair numbers evenly, e.g. two threads on the flop get 1..540 and
             // 541..1081.
             long nCombinations = Math_Games.CombinationsNoRep((Poker_Card.cCardsInDeck - cardArr.Length), 2);
 
-            for (i = 0; i < nProcessorCnt; i++)
+            for (i = 0; i < m_nNrThreads; i++)
             {
                 if (i == 0)
                 {
@@ -386,12 +385,12 @@ namespace TexHold_Core
                 }
                 else
                 {
-                    m_fcArr[i].m_nCalcIdx_E = ((i + 1) * nCombinations / nProcessorCnt);
+                    m_fcArr[i].m_nCalcIdx_E = ((i + 1) * nCombinations / m_nNrThreads);
                 }
             }
             
-            m_threadsFlop = new infoFlopThread[nProcessorCnt];
-            for (i = 0; i < nProcessorCnt; i++)
+            m_threadsFlop = new infoFlopThread[m_nNrThreads];
+            for (i = 0; i < m_nNrThreads; i++)
             {
                 m_threadsFlop[i] = new infoFlopThread();
                 // Each thread gets its own card copies, so threads share no card objects.

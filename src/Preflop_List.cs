@@ -196,7 +196,7 @@ namespace TexHold_Core
                 {
                     fs.Close();
                 }
-                System.Windows.Forms.MessageBox.Show(e.Message.ToString());
+                System.Windows.Forms.MessageBox.Show(e.Message);
                 return false;
             }
 
@@ -229,7 +229,7 @@ namespace TexHold_Core
                 {
                     s.Close();
                 }
-                System.Windows.Forms.MessageBox.Show(e.Message.ToString());
+                System.Windows.Forms.MessageBox.Show(e.Message);
                 return false;
             }
 
