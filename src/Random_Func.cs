@@ -168,10 +168,10 @@ namespace TexHold_Core
             bool[] arr = new bool[count];
             
             int[] nRetArr = new int[cnt];
-            int[] count6 = new int[count];
+            int[] countPerCard = new int[count];
 
             for (i = 0; i < count; i++)
-                count6[i] = 0;
+                countPerCard[i] = 0;
 
             GlobalFunc.StopWatch_Start();
             const int nCount = 10000000;
@@ -182,14 +182,14 @@ namespace TexHold_Core
                 if (false == rnd.NextRet_OK(count, nRetArr))
                     return false;                
                 for (j = 0; j < cnt; j++)
-                    count6[nRetArr[j]]++;                
+                    countPerCard[nRetArr[j]]++;                
             }
             GlobalFunc.StopWatch_Stop_MB();
 
             string s = "";
             for (i = 0; i < count; i++)
             {
-                s += count6[i];
+                s += countPerCard[i];
                 s += "\r\n";
             }
 
@@ -206,23 +206,23 @@ namespace TexHold_Core
             int i = 0;
             int n = 0;
 
-            int[] count6 = new int[count];
+            int[] countPerCard = new int[count];
 
             for (i = 0; i < count; i++)
-                count6[i] = 0;
+                countPerCard[i] = 0;
 
             // 130 million draws give about 2.5 million per card, so deviations show as a small
             // relative spread.
             for (i = 0; i < 130000000; i++)
             {
                 n = rnd.Next(count);
-                count6[n]++;
+                countPerCard[n]++;
             }
             
             string s = "";
             for (i = 0; i < count; i++)
             {
-                s += count6[i];
+                s += countPerCard[i];
                 s += "\r\n";
             }
             MessageBox.Show(s);
